@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideCursor : MonoBehaviour {
+
+	void Start () {
+		Screen.showCursor = false;
+	}
+
+}
