@@ -16,9 +16,14 @@ public class PlayerController : MonoBehaviour
 	public bool INF_AMMO = false;
 	public bool IS_AI = false;
 
+	public static class AbilityType
+	{
+		public const int Missile = 0;
+	}
+
 	public string TopText {
 		get { return textMesh.text; }
-		set { }
+		set { textMesh.text = value; }
 	}
 	
 	private TextMesh textMesh;
