@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine 4.x): objects, components and the scene. Not Unity.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
