@@ -15,8 +15,8 @@ public static class Scenes
 	{
 		if (scene == "MainMenu") MainMenu();
 		else if (scene == "Default") Race();
-		else if (scene == "Controls") Menu((Func<GameObject, ButtonAction>)(g => g.AddComponent<ControlsButtonAction>()), "Back");
-		else Menu((Func<GameObject, ButtonAction>)(g => g.AddComponent<CreditButtonAction>()), "Back");
+		else if (scene == "Controls") Menu(Button<ControlsButtonAction>(0, "Back"));
+		else Menu(Button<CreditButtonAction>(0, "Back"));
 	}
 
 	private static void MainMenu()
@@ -26,26 +26,24 @@ public static class Scenes
 		music.AddComponent<PersistanceScript>();
 		Make("MenuMusic", 0, 0).AddComponent<MusicLoader>().music = MenuMusic;
 		Make("Cursor", 0, 0).AddComponent<HideCursor>();
-		Menu((Func<GameObject, ButtonAction>)(g => g.AddComponent<FourPlayerButtonAction>()), "Start",
-			(Func<GameObject, ButtonAction>)(g => g.AddComponent<PlayerSettingsButtonAction>()),
-			(Func<GameObject, ButtonAction>)(g => g.AddComponent<AISettingsButtonAction>()),
-			(Func<GameObject, ButtonAction>)(g => g.AddComponent<ControlsButtonAction>()), "Controls",
-			(Func<GameObject, ButtonAction>)(g => g.AddComponent<CreditButtonAction>()), "Credits");
+		Menu(Button<FourPlayerButtonAction>(0, "Start"), Button<PlayerSettingsButtonAction>(1, ""), Button<AISettingsButtonAction>(2, ""),
+			Button<ControlsButtonAction>(3, "Controls"), Button<CreditButtonAction>(4, "Credits"));
 	}
 
-	// The menu: each button a TextMesh with its ButtonAction, followed by its text where the action writes none.
-	private static void Menu(params object[] buttons)
+	private static void Menu(params TextMesh[] buttons)
 	{
-		MenuButtonScript menu = Make("Menu", 0, 0).AddComponent<MenuButtonScript>();
-		menu.Buttons = buttons.OfType<Func<GameObject, ButtonAction>>().Select((add, i) => {
-			GameObject button = Make("Button" + i, 0, -i);
-			TextMesh text = button.AddComponent<TextMesh>();
-			int at = Array.IndexOf(buttons, add) + 1;
-			text.text = at < buttons.Length && buttons[at] is string ? (string)buttons[at] : "";
-			text.color = Color.red;
-			add(button);
-			return text;
-		}).ToArray();
+		Make("Menu", 0, 0).AddComponent<MenuButtonScript>().Buttons = buttons;
+	}
+
+	// A menu button: a TextMesh with its ButtonAction, and its text where the action writes none.
+	private static TextMesh Button<T>(int place, string text) where T : ButtonAction, new()
+	{
+		GameObject button = Make("Button" + place, 0, -place);
+		TextMesh mesh = button.AddComponent<TextMesh>();
+		mesh.text = text;
+		mesh.color = Color.red;
+		button.AddComponent<T>();
+		return mesh;
 	}
 
 	private static void Race()
