@@ -213,7 +213,7 @@ public class GameTests
 	[Fact]
 	public void TasksAvoidOnlyNearRocketsBehindAimAndFireOnlyArmedAndNeverTargetThemselves()
 	{
-		Race(1, 3);
+		Game game = Race(1, 3);
 		Place(1, 10, 0);
 		Place(2, 0, 0);
 		Place(3, 0, 5);
@@ -239,6 +239,13 @@ public class GameTests
 		new TaskFindProp(me, "PlayerCollidable").Execute();
 		Assert.True(Registries.AiTargetRegistry.IsRegistered(Player(1)));
 		Assert.False(Registries.AiTargetRegistry.IsRegistered(Player(2)));
+
+		// The rocket behind is dodged, not a nearer one ahead.
+		rocket.transform.position = new Vector3(9, 0.5f, 0);
+		new GameObject("rocket ahead") { tag = "FlyingRocket" }.transform.position = new Vector3(11, 0, 0);
+		new TaskAvoidMissile(Racer(1)).Execute();
+		game.Step("1");
+		Assert.True(Racer(1).rigidbody2D.velocity.y < 0);
 	}
 
 	[Fact]
@@ -359,11 +366,18 @@ public class GameTests
 	{
 		Game game = Race(2, 0);
 		Assert.False(Screen.showCursor);
+		GameObject stand = new GameObject("stand");
+		stand.transform.position = new Vector3(5, 5, 0);
+		GameObject onStand = new GameObject("on stand");
+		onStand.transform.parent = stand.transform;
+		onStand.transform.localPosition = new Vector3(1, 0, 0);
+		new GameObject("stand shaker").AddComponent<ShakeyShakeScript>().objects = new[] { onStand };
 		game.Step("80");
 		GameObject speaker = GameObject.Find("Speaker");
 		float moved = 0;
 		for (int i = 0; i < 25; i++, game.Step("1")) moved = Math.Max(moved, Math.Abs(speaker.transform.position.y - 3));
 		Assert.True(moved > 0.01f);
+		Assert.True(Math.Abs(onStand.transform.position.x - 6) < 2);
 		Assert.Equal(Player(1).transform.position.y, Player(1).transform.position.z, 1);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.sortingLayerName == "Ground" && r.sortingOrder == -1);
 		Renderer dust = Player(1).transform.FindChild("dust").GetComponent<Renderer>();

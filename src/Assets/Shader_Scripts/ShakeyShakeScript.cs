@@ -28,7 +28,7 @@ public class ShakeyShakeScript : MonoBehaviour {
     defaultPositions = new Vector3[objects.Length];
     for (int i = 0; i < objects.Length; i++)
     {
-      defaultPositions[i] = objects[i].transform.position;
+      defaultPositions[i] = objects[i].transform.localPosition;
     }
 
   }

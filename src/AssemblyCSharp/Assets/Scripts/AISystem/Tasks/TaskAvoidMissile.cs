@@ -37,11 +37,12 @@ public class TaskAvoidMissile : AITask {
 		float minDist = 1000000f;
 		foreach(GameObject prop in props) {
 			float tempDist = Mathf.Abs(prop.transform.position.y - playerController.transform.position.y);
-			if(tempDist < minDist) {
+			if(tempDist < minDist && prop.transform.position.x < playerController.transform.position.x) {
 				closest = prop;
 				minDist = tempDist;
 			}
 		}
+		if(closest == null) return;
 
 		float dir = closest.transform.position.y > playerController.transform.position.y ? -1f : 1f;
 		playerController.Move(dir);
