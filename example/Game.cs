@@ -111,7 +111,7 @@ public class Game
 		{
 			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  P{0} x={1:0.0} y={2:0.0} {3}{4}{5} face={6} \"{7}\"", racer.PLAYER_NUM,
 				racer.transform.position.x, racer.transform.position.y, racer.IS_AI ? "computer" : "person",
-				racer.activeWeapon == 0 ? " armed" : "", racer.hasMissileUpBum ? " rocket-attached" : "",
+				racer.activeWeapon == PlayerController.AbilityType.Missile ? " armed" : "", racer.hasMissileUpBum ? " rocket-attached" : "",
 				racer.GetComponentInChildren<Animator>().runtimeAnimatorController?.name, racer.TopText));
 		}
 	}

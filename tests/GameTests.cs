@@ -150,7 +150,7 @@ public class GameTests
 		Place(2, 8, 1);
 		Spawn("rocketPickup", Player(1).transform.position);
 		game.Step("1");
-		Assert.True(Racer(1).activeWeapon == 0 && Player(1).transform.FindChild("rocket").gameObject.activeInHierarchy);
+		Assert.True(Racer(1).activeWeapon == PlayerController.AbilityType.Missile && Player(1).transform.FindChild("rocket").gameObject.activeInHierarchy);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("PropRocket"));
 		Press(game, "Player1_KeyFire");
 		Assert.True(Racer(1).activeWeapon == -1 && GameObject.FindGameObjectsWithTag("FlyingRocket").Length == 1);

@@ -66,13 +66,13 @@ public class PlayerController : MonoBehaviour
 	protected void Update() {
 		if (INF_AMMO) 
 		{
-			activeWeapon = 0;
+			activeWeapon = AbilityType.Missile;
 		}
 		if (Input.GetButtonDown("Player" + PLAYER_NUM + "_KeyFire") && !IS_AI && activeWeapon > -1) {
 			FireRocket();
 		}
 		
-		armedRocket.SetActive(activeWeapon == 0);
+		armedRocket.SetActive(activeWeapon == AbilityType.Missile);
 	}
 	
 	public void FireRocket() {
@@ -128,6 +128,6 @@ public class PlayerController : MonoBehaviour
 
 	public void PickupRocket()
 	{
-		activeWeapon = 0;
+		activeWeapon = AbilityType.Missile;
 	}
 }
