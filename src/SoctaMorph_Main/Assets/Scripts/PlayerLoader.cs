@@ -9,7 +9,7 @@ public class PlayerLoader : MonoBehaviour {
 		}
 
 		int numAiLoaded = 0;
-		for (int i = InterSceneVars.NumberOfPlayers + 1; i <= 4; i++)
+		for (int i = InterSceneVars.NumberOfPlayers + 1; i <= InterSceneVars.MAX_TOTAL; i++)
 		{
 			if (numAiLoaded < InterSceneVars.NumberOfAI)
 			{
