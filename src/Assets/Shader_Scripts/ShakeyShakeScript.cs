@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 
@@ -21,7 +20,7 @@ public class ShakeyShakeScript : MonoBehaviour {
 
     if (SHAKE_BY_TAG)
     {
-      objects = GameObject.FindGameObjectsWithTag(tag).ToArray();
+      objects = GameObject.FindGameObjectsWithTag(tag);
     }
     
 
