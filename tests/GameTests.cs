@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, through the start's scenes and frames, then the rules the jobs rest on.
+// One test for each thing the game does, through the start's scenes and frames, then the rules those rest on.
 public class GameTests
 {
 	private StringWriter output = new StringWriter();
