@@ -57,14 +57,14 @@ namespace UnityEngine
 		{
 			Array.Clear(spectrum, 0, spectrum.Length);
 			if (!playing || clip == null || clip.samples == null || clip.samples.Length == 0) return;
-			int window2 = spectrum.Length * 2;
+			int windowLength = spectrum.Length * 2;
 			int position = (int)((Time.time - startTime) * pitch * SAMPLE_RATE);
-			if (!loop && position + window2 > clip.samples.Length) return;
-			double[] samples = new double[window2];
-			for (int n = 0; n < window2; n++) samples[n] = clip.samples[(position + n) % clip.samples.Length];
+			if (!loop && position + windowLength > clip.samples.Length) return;
+			double[] samples = new double[windowLength];
+			for (int n = 0; n < windowLength; n++) samples[n] = clip.samples[(position + n) % clip.samples.Length];
 			for (int k = 0; k < spectrum.Length; k++)
 			{
-				double coefficient = 2 * Math.Cos(2 * Math.PI * k / window2), previous = 0, beforePrevious = 0;
+				double coefficient = 2 * Math.Cos(2 * Math.PI * k / windowLength), previous = 0, beforePrevious = 0;
 				foreach (double sample in samples)
 				{
 					double current = sample + coefficient * previous - beforePrevious;
